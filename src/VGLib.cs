@@ -63,6 +63,8 @@ public class VGLib : MonoBehaviour
     {
         PlatformDependent();
         StartCoroutine(GetFullScreen());
+        StartCoroutine(GetMoreApp());
+        StartCoroutine(GetRateUrl());
         InitAdmob();
         try
         {
