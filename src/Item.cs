@@ -36,7 +36,7 @@ public class Item : MonoBehaviour {
 		{
 			for(int i=1 ; i<stars ; i++)
 			{
-				star = Instantiate(Star) as GameObject;
+				star = Instantiate(Star);
 				star.transform.SetParent(transform, false);
 				rect = star.GetComponent<RectTransform>();			
 				rect.anchoredPosition = new Vector2( rect.anchoredPosition.x, (rect.anchoredPosition.y + TITLE_CHAR_LIMIT*i));
@@ -46,7 +46,7 @@ public class Item : MonoBehaviour {
 		{
 			for(int i=1 ; i<stars ; i++)
 			{
-				star = Instantiate(Star) as GameObject;
+				star = Instantiate(Star);
 				star.transform.SetParent(transform, false);				
 				rect = star.GetComponent<RectTransform>();			
 				rect.anchoredPosition = new Vector2( (rect.anchoredPosition.x + TITLE_CHAR_LIMIT*i), rect.anchoredPosition.y);

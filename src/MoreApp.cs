@@ -68,7 +68,7 @@ public class MoreApp : MonoBehaviour {
 	
 	private void InsItemHorizontal(int index, int d, GameObject prefab, bool b, int hs)
 	{
-		tmp = Instantiate(prefab)as GameObject;
+		tmp = Instantiate(prefab);
 		mrect = tmp.GetComponent<RectTransform>();
 		mrect.SetParent(Container.transform, false);
 		mrect.anchoredPosition = new Vector2(d*295, hs*mrect.anchoredPosition.y);
@@ -88,7 +88,7 @@ public class MoreApp : MonoBehaviour {
 	
 	private void InsItemVerticle(int index, int d, GameObject prefab, bool b, int hs)
 	{
-		tmp = Instantiate(prefab)as GameObject;
+		tmp = Instantiate(prefab);
 		mrect = tmp.GetComponent<RectTransform>();
 		mrect.SetParent(Container.transform, false);
 		mrect.anchoredPosition = new Vector2(hs*mrect.anchoredPosition.x, -d*295);

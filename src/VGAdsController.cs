@@ -21,7 +21,7 @@ public class VGAdsController : MonoBehaviour {
 	void Start () {
         
         //スマートアプリ確認処理
-        more.SetActive (VGLib.vgLib.smartMoreApps.Count > 0 ? true : false);
+        more.SetActive (VGLib.vgLib.smartMoreApps.Count > 0);
 		if (isFirstTime && VGLib.vgLib.smartMoreApps.Count > 0)
 		{
             //isFirstTimeをfalseにして呼び出されないようにする
