@@ -84,9 +84,7 @@ public class Item : MonoBehaviour {
 	{
 		if (input.Length >= limit)
 		{
-			int index = limit;
-			string set = input.Substring(0,index) + "...";			
-		return set;
+			return input.Substring(0,limit) + "...";
 		}else return input;
 	}
 	

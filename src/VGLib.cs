@@ -291,15 +291,14 @@ public class VGLib : MonoBehaviour
         try
         {
             isRequestFBBanner = true;
-            AdView currentadView = new AdView(fbBannerId, AdSize.BANNER_HEIGHT_50);
-            adView = currentadView;
+            adView = new AdView(fbBannerId, AdSize.BANNER_HEIGHT_50);
             adView.Register(this.gameObject);
-            currentadView.AdViewDidLoad = delegate ()
+            adView.AdViewDidLoad = delegate ()
             {
                 double top = Utility.AdUtility.convert(Screen.height) - 50;
                 adView.Show(top);
             };
-            currentadView.AdViewDidFailWithError = delegate (string error)
+            adView.AdViewDidFailWithError = delegate (string error)
             {
                 Debug.Log("Ad view failed to load with error: " + error);
                 ++countRequestBanner;
@@ -309,11 +308,11 @@ public class VGLib : MonoBehaviour
                     RequestBanner();
                 }
             };
-            currentadView.AdViewWillLogImpression = delegate ()
+            adView.AdViewWillLogImpression = delegate ()
             {
                 Debug.Log("Ad view logged impression.");
             };
-            currentadView.AdViewDidClick = delegate ()
+            adView.AdViewDidClick = delegate ()
             {
                 Debug.Log("Ad view clicked.");
             };
@@ -441,15 +440,14 @@ public class VGLib : MonoBehaviour
         try
         {
             isLoadedFBInterstitial = false;
-            InterstitialAd interstitialFB = new InterstitialAd(fbInterstitialId);
-            interstitialAdFB = interstitialFB;
+            interstitialAdFB = new InterstitialAd(fbInterstitialId);
             interstitialAdFB.Register(this.gameObject);
             interstitialAdFB.InterstitialAdDidLoad = delegate ()
             {
                 Debug.Log("Interstitial facebook ad loaded.");
                 isLoadedFBInterstitial = true;
             };
-            interstitialFB.InterstitialAdDidFailWithError = delegate (string error)
+            interstitialAdFB.InterstitialAdDidFailWithError = delegate (string error)
             {
                 Debug.Log("Interstitial facebook ad failed to load with error: " + error);
                 isLoadedFBInterstitial = false;
@@ -467,11 +465,11 @@ public class VGLib : MonoBehaviour
                     Debug.Log("vg InterstitialAdDidFailWithError : " + eer.Message);
                 }
             };
-            interstitialFB.InterstitialAdWillLogImpression = delegate ()
+            interstitialAdFB.InterstitialAdWillLogImpression = delegate ()
             {
                 Debug.Log("Interstitial ad logged impression.");
             };
-            interstitialFB.InterstitialAdDidClick = delegate ()
+            interstitialAdFB.InterstitialAdDidClick = delegate ()
             {
                 Debug.Log("Interstitial ad clicked.");
             };
@@ -570,12 +568,7 @@ public class VGLib : MonoBehaviour
     /// <returns></returns>
     public bool IsInternetConnection()
     {
-        bool i = false;
-        if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork ||
-            Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
-        {
-            i = true;
-        }
-        return i;
+        return Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork ||
+            Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 }
